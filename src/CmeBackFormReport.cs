@@ -777,8 +777,8 @@ namespace CheckTrans
         /// </summary>
         private string getOldTransPackagePL() 
         {
-            SyvaLia.BusinessObjects.CheckTrans.QryOriginalTransXmlBO query
-                = new SyvaLia.BusinessObjects.CheckTrans.QryOriginalTransXmlBO();
+            AbcCmp.BusinessObjects.CheckTrans.QryOriginalTransXmlBO query
+                = new AbcCmp.BusinessObjects.CheckTrans.QryOriginalTransXmlBO();
             query.TransCode = "C301";
             query.SerialNo = this.SerialNo;
             if (query.Execute())

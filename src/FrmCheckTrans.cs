@@ -7,7 +7,6 @@ using TransAttrib;
 using pubField;
 using CLNewStrQuery;
 using DevComponents.DotNetBar;
-using AbcCmp.BusinessObjects.AccountBalance;
 using AbcCmp.BusinessObjects.CheckTrans;
 using PublicClass;
 using AbcCmp.BusinessObjects.Login;
@@ -495,7 +494,7 @@ namespace CheckTrans
             }
             else
             {
-                PubDialog.ShowDlgForm(Properties.Resources.SuceedToRefuseTrans, pubDlgInfo.mt_Information);
+                PubDialog.ShowDlgForm(Properties.Resources.SucceedToRefuseTrans, pubDlgInfo.mt_Information);
             }
             // The list is queried again after both success and failure, so the grid shows the
             // item's current state.
@@ -659,7 +658,7 @@ namespace CheckTrans
                 csDataImport dataImport = new csDataImport();
                 // The fuzzy filter is run over the current data set, and its result replaces both
                 // data references, so later actions use the filtered rows.
-                this.CsDataImportObj.select(ref dataImport, frmSeck.strOutWhere);
+                this.CsDataImportObj.select(out dataImport, frmSeck.strOutWhere);
                 if (dataImport != null)
                 {
                     this._QryDataObj = dataImport;

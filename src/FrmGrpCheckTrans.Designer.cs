@@ -1,8 +1,8 @@
 using System.Windows.Forms;
 
 using ICCPubForm;
-using SolmerenCmp.BusinessObjects.CheckTrans;
-using SolmerenCmp.Transactions.Core;
+using AbcCmp.BusinessObjects.CheckTrans;
+using AbcCmp.Transactions.Core;
 using pubField;
 using CLNewStrQuery;
 

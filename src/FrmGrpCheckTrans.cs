@@ -6,8 +6,8 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using ICCPubForm;
-using SolmerenCmp.BusinessObjects.CheckTrans;
-using SolmerenCmp.Transactions.Core;
+using AbcCmp.BusinessObjects.CheckTrans;
+using AbcCmp.Transactions.Core;
 using pubField;
 using CLNewStrQuery;
 
@@ -273,6 +273,7 @@ namespace CheckTrans
             this.chkAll.BackgroundStyle.Class = "";
             resources.ApplyResources(this.chkAll, "chkAll");
             this.chkAll.Name = "chkAll";
+            this.chkAll.CheckedChanged += new System.EventHandler(this.chkAll_CheckedChanged);
             // 
             // btnRefuse
             // 
@@ -726,7 +727,7 @@ namespace CheckTrans
                 return;
             }
             //弹出信息复核对话框
-            if (base.PubDialog.ShowDlgForm(Properties.Resources.IsSureCheckTrans, pubDlgInfo.mt_Agree, "", MessageBoxButtons.YesNoCancel) == DialogResult.OK)
+            if (base.PubDialog.ShowDlgForm(Properties.Resources.IsSureCheckTrans, pubDlgInfo.mt_Agree, "", pubDlgInfo.mt_Dlg_ButtonSet.mdb_CANCEL_OK) == DialogResult.OK)
             {
                 //提交复核请求
                 this.btnCheckTrans.Enabled = false;
