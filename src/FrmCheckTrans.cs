@@ -227,7 +227,7 @@ namespace CheckTrans
                     // with the N format, which uses group separators and two decimal places. For
                     // example, 1234.5 is shown as 1,234.50.
                     this.lxTotalAmt.Text = string.Format("{0:N}", double.Parse(this.CSPubFuntionObj.FormatNumToCurrency(sumAmt.ToString())));
-                    this.btnCheckTrans.Enabled = true;
+                    this.btnCheckTrans.Enabled = this.btnRefuse.Enabled = true;
                 }
             }
 

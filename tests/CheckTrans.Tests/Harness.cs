@@ -31,9 +31,7 @@ namespace CheckTrans.Tests
                 pubSetting.ReportPath = Path.Combine(Path.GetTempPath(), "CheckTransReports", Guid.NewGuid().ToString("N"));
                 try
                 {
-                    LoginBO login = new LoginBO(opNo);
-                    Assert.True(login.Execute(), login.ResponseInfo);
-                    DataPool.DataPool.Instance.SetDatabyKey("ClientInfo", login.ResponseData);
+                    SignIn(opNo);
                     using (Dialogs dialogs = new Dialogs())
                         body(dialogs);
                 }
@@ -52,6 +50,16 @@ namespace CheckTrans.Tests
             thread.Start();
             thread.Join();
             if (error != null) error.Throw();
+        }
+
+        /// <summary>
+        /// 操作员签到，如 Program.Main
+        /// </summary>
+        public static void SignIn(string opNo)
+        {
+            LoginBO login = new LoginBO(opNo);
+            Assert.True(login.Execute(), login.ResponseInfo);
+            DataPool.DataPool.Instance.SetDatabyKey("ClientInfo", login.ResponseData);
         }
 
         public static T Find<T>(Control root, string name) where T : Control
@@ -91,6 +99,27 @@ namespace CheckTrans.Tests
                 if (serialNos.Contains(Convert.ToString(row.Cells["SerialNo"].Value)))
                     row.Cells["check"].Value = true;
             }
+        }
+
+        /// <summary>
+        /// 点击（或双击）流水号为 serialNo 的行
+        /// </summary>
+        public static void ClickRow(Form form, string serialNo, bool twice = false)
+        {
+            DataGridView grid = Find<PubControl.UcShow>(form, "ucShow1").dgvSimeple;
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells["SerialNo"].Value) == serialNo);
+            grid.CurrentCell = row.Cells["SerialNo"];
+            typeof(DataGridView).GetMethod(twice ? "OnCellDoubleClick" : "OnCellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(row.Cells["SerialNo"].ColumnIndex, row.Index) });
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// 窗口中表格 grid 各行的某一列
+        /// </summary>
+        public static List<string> GridColumn(Control form, string grid, string column)
+        {
+            return Find<DataGridView>(form, grid).Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[column].Value)).ToList();
         }
 
         public static string Text(Form form, string control)

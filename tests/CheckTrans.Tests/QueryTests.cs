@@ -9,7 +9,7 @@ namespace CheckTrans.Tests
 {
     public class QueryTests
     {
-        private static FrmCheckTrans Query(int daysBack)
+        internal static FrmCheckTrans Query(int daysBack)
         {
             FrmCheckTrans frm = Show(new FrmCheckTrans());
             Find<DateTimePicker>(frm, "txtStartDate").Value = DateTime.Today.AddDays(-daysBack);
@@ -37,6 +37,18 @@ namespace CheckTrans.Tests
                 Assert.DoesNotContain("G0001", serials);
                 AssertTotals(frm, "{0}笔");
                 Assert.Empty(d.Shown);
+            });
+        }
+
+        [Fact]
+        public void ReviewQueryHidesRowsStillPendingAtALowerLevel()
+        {
+            Run("1002", false, d =>
+            {
+                List<string> serials = Column(Query(2), "SerialNo");
+                Assert.Contains("S0029", serials);
+                Assert.DoesNotContain("S0028", serials);
+                Assert.DoesNotContain("S0026", serials);
             });
         }
 
