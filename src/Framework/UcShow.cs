@@ -160,7 +160,6 @@ namespace PubControl
         /// </summary>
         public List<int> GetSelectedRowNum()
         {
-            dgvSimeple.EndEdit();
             List<int> selected = new List<int>();
             foreach (DataGridViewRow row in dgvSimeple.Rows)
             {
