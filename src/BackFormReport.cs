@@ -900,12 +900,12 @@ namespace CheckTrans
                 IReportBuilder report = ICCPubForm.ReportFactory.CreateReportBuilder();
                 report.AddParameter("BackReport_Name", pReportName);
                 report.AddParameter("BackReport_GivenFullName", MultiQryTrans.CsDataImportObj.GetFieldByNames("DbAccName", i));
-                string dbaccNo = _QryDataObj.GetFieldByNames("DbProcode", i) + "-" + MultiQryTrans.CsDataImportObj.GetFieldByNames("DbAccNo", i);
+                string dbaccNo = MultiQryTrans.CsDataImportObj.GetFieldByNames("DbProcode", i) + "-" + MultiQryTrans.CsDataImportObj.GetFieldByNames("DbAccNo", i);
                 report.AddParameter("BackReport_GivenAccNo", dbaccNo);
                 report.AddParameter("BackReport_GivenBank", MultiQryTrans.CsDataImportObj.GetFieldByNames("", i));
                 report.AddParameter("BackReport_GivenAcct", MultiQryTrans.CsDataImportObj.GetFieldByNames("DbLogAccNo", i));
                 report.AddParameter("BackReport_ReciveFullName", MultiQryTrans.CsDataImportObj.GetFieldByNames("CrAccName", i));
-                string proCode = _QryDataObj.GetFieldByNames("CrProcode", i);
+                string proCode = MultiQryTrans.CsDataImportObj.GetFieldByNames("CrProcode", i);
                 string accNo;
                 if (proCode.Trim() == "")
                 {

@@ -122,6 +122,17 @@ namespace CheckTrans.Tests
             return Find<DataGridView>(form, grid).Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[column].Value)).ToList();
         }
 
+        /// <summary>
+        /// 打印替身写出的回单，按打印的先后，每张为 参数名 -> 值（"报表" 为报表文件）
+        /// </summary>
+        public static List<Dictionary<string, string>> Receipts()
+        {
+            if (!Directory.Exists(pubSetting.ReportPath)) return new List<Dictionary<string, string>>();
+            return Directory.GetFiles(pubSetting.ReportPath).OrderBy(f => Path.GetFileName(f).Split('-')[1])
+                .Select(f => File.ReadAllLines(f).Where(l => l != "").ToDictionary(l => l.Split('=')[0], l => l.Substring(l.IndexOf('=') + 1)))
+                .ToList();
+        }
+
         public static string Text(Form form, string control)
         {
             return Find<Control>(form, control).Text;
