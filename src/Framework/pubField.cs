@@ -28,7 +28,7 @@ namespace pubField
         public static bool IsCme = bool.Parse(Read("IsCme", "false"));
         public static string ReportPath = Read("ReportPath", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Report"));
 
-        public static string Read(string key, string defaultValue)
+        private static string Read(string key, string defaultValue)
         {
             string value = ConfigurationManager.AppSettings[key];
             return string.IsNullOrEmpty(value) ? defaultValue : value;

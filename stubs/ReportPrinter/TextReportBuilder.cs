@@ -48,6 +48,7 @@ namespace ReportPrinter
             frm.Name = "FrmReport";
             frm.Text = ReportFile;
             frm.ClientSize = new Size(480, 420);
+            frm.StartPosition = FormStartPosition.CenterScreen;
             TextBox txt = new TextBox();
             txt.Name = "txtReport";
             txt.Multiline = true;
