@@ -558,9 +558,10 @@ namespace CheckTrans
         /// <param name="e"></param>
         private void btnDetail_Click(object sender, EventArgs e)
         {
-
-            // Unlike btnSeq_Click, this does not check for SelectedIndex -1 before reading the
-            // row.
+            if (this.ucShow1.SelectedIndex == -1)
+            {
+                return;
+            }
             int rowNum = ucShow1.SelectedIndex;
             string serialNo = _QryDataObj.GetFields(0, rowNum);
             FrmQryInterBusDetail frm = new FrmQryInterBusDetail(serialNo);

@@ -76,7 +76,7 @@ namespace CheckTrans
         private void btnOK_Click(object sender, EventArgs e)
         {
             string field = ((System.Collections.Generic.KeyValuePair<string, string>)cmbField.SelectedItem).Key;
-            strOutWhere = string.Format("[{0}] LIKE '%{1}%'", field, txtKey.Text.Trim().Replace("'", "''"));
+            strOutWhere = string.Format("[{0}] LIKE '%{1}%'", field, System.Text.RegularExpressions.Regex.Replace(txtKey.Text.Trim(), @"[\[\]*%]", "[$0]").Replace("'", "''"));
             DialogResult = DialogResult.OK;
         }
     }

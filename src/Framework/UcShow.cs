@@ -43,9 +43,9 @@ namespace PubControl
             {
                 if (e.RowIndex >= 0 && UcCellClick != null) UcCellClick(this, e);
             };
-            dgvSimeple.CurrentCellDirtyStateChanged += delegate
+            dgvSimeple.CellContentClick += delegate(object sender, DataGridViewCellEventArgs e)
             {
-                if (dgvSimeple.IsCurrentCellDirty) dgvSimeple.CommitEdit(DataGridViewDataErrorContexts.Commit);
+                if (e.RowIndex >= 0 && e.ColumnIndex == 0) dgvSimeple.CommitEdit(DataGridViewDataErrorContexts.Commit);
             };
             dgvSimeple.CellValueChanged += delegate(object sender, DataGridViewCellEventArgs e)
             {

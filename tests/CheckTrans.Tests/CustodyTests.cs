@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -49,25 +50,34 @@ namespace CheckTrans.Tests
             });
         }
 
+        private static Action<Form> Search(string field, string key)
+        {
+            return f =>
+            {
+                ComboBox fields = Find<ComboBox>(f, "cmbField");
+                fields.SelectedItem = fields.Items.Cast<KeyValuePair<string, string>>().Single(i => i.Key == field);
+                Find<TextBox>(f, "txtKey").Text = key;
+                Find<Button>(f, "btnOK").PerformClick();
+            };
+        }
+
         [Fact]
         public void FuzzySearchFiltersTheCurrentRowsAndTheTotalsFollow()
         {
             Run("1001", true, d =>
             {
                 FrmCheckTrans frm = QueryTests.Query(0);
-                d.Answer(f =>
-                {
-                    ComboBox fields = Find<ComboBox>(f, "cmbField");
-                    fields.SelectedItem = fields.Items.Cast<KeyValuePair<string, string>>().Single(i => i.Key == "TrCode");
-                    Find<TextBox>(f, "txtKey").Text = "31";
-                    Find<Button>(f, "btnOK").PerformClick();
-                });
+                d.Answer(Search("TrCode", "31"));
                 Click(frm, "btnSeck");
                 List<string> codes = Column(frm, "TrCode");
                 Assert.Equal(9, codes.Count);
                 Assert.All(codes, c => Assert.StartsWith("31", c));
                 Assert.Equal("9笔", Text(frm, "lxTotalCnt"));
                 Assert.Equal(Column(frm, "Amt").Sum(a => double.Parse(a)).ToString("N"), Text(frm, "lxTotalAmt"));
+                Click(frm, "btnSubmit");
+                d.Answer(Search("Cmt", "[第一批]*100%"));
+                Click(frm, "btnSeck");
+                Assert.Equal(new[] { "C300000014" }, Column(frm, "SerialNo"));
             });
         }
 

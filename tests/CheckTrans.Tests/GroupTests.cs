@@ -67,11 +67,14 @@ namespace CheckTrans.Tests
                 Click(frm, "btnSubmit");
                 ClickRow(frm, "G0004");
                 List<string> steps = new List<string>();
-                d.Answer(f => { steps.AddRange(GridColumn(f, "dgvList", "OpNo")); f.Close(); }, Dialogs.Cancel);
+                d.Answer(f => { steps.AddRange(GridColumn(f, "dgvList", "OpNo")); f.Close(); });
                 Click(frm, "btnSeq");
                 Assert.Equal(new[] { "1002" }, steps);
+                ClickRow(frm, "G0003");
+                List<string> details = new List<string>();
+                d.Answer(f => { details.Add(f.Text); details.AddRange(GridColumn(f, "dgvList", "SerialNo")); f.Close(); });
                 Click(frm, "btnDetail");
-                Assert.Equal("FrmQryInterBusDetail|0笔", d.Last);
+                Assert.Equal(new[] { "业务明细：G0003", "G0003-01", "G0003-02" }, details);
             });
         }
     }

@@ -102,6 +102,21 @@ namespace CheckTrans.Tests
         }
 
         /// <summary>
+        /// 用鼠标点一下流水号为 serialNo 的行的勾选格：表格收到按下、松开与点击
+        /// </summary>
+        public static void MouseTick(Form form, string serialNo)
+        {
+            DataGridView grid = Find<PubControl.UcShow>(form, "ucShow1").dgvSimeple;
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells["SerialNo"].Value) == serialNo);
+            grid.FirstDisplayedScrollingRowIndex = row.Index;
+            System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(0, row.Index, false);
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+            foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                typeof(DataGridView).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { e });
+            Application.DoEvents();
+        }
+
+        /// <summary>
         /// 点击（或双击）流水号为 serialNo 的行
         /// </summary>
         public static void ClickRow(Form form, string serialNo, bool twice = false)

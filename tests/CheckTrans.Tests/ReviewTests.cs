@@ -23,9 +23,12 @@ namespace CheckTrans.Tests
             Run("1001", false, d =>
             {
                 FrmCheckTrans frm = QueryTests.Query(0);
-                Tick(frm, "S0025", "S0002");
+                Tick(frm, "S0025");
+                MouseTick(frm, "S0002");
                 Assert.Equal("2笔", Text(frm, "lxSelCnt"));
                 Assert.Equal((1234.50 + 3280.50).ToString("N"), Text(frm, "lxSelAmt"));
+                MouseTick(frm, "S0025");
+                Assert.Equal("1笔", Text(frm, "lxSelCnt"));
                 Find<CheckBox>(frm, "chkAll").Checked = true;
                 Assert.Equal(Text(frm, "lxTotalCnt"), Text(frm, "lxSelCnt"));
                 Assert.Equal(Text(frm, "lxTotalAmt"), Text(frm, "lxSelAmt"));
@@ -44,6 +47,12 @@ namespace CheckTrans.Tests
                 ClickRow(frm, "S0023");
                 Assert.False(Find<Button>(frm, "btnDetail").Enabled);
                 Assert.True(Find<Button>(frm, "btnQryBatchStatus").Enabled);
+                ClickRow(frm, "S0021");
+                Find<DateTimePicker>(frm, "txtStartDate").Value = DateTime.Today.AddDays(1);
+                Click(frm, "btnSubmit");
+                Click(frm, "btnDetail");
+                Assert.Empty(Column(frm, "SerialNo"));
+                Assert.Single(d.Shown);
             });
         }
 
