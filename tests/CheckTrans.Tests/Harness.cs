@@ -106,14 +106,12 @@ namespace CheckTrans.Tests
         /// </summary>
         public static void MouseTick(Form form, string serialNo)
         {
-            DataGridView grid = Find<PubControl.UcShow>(form, "ucShow1").dgvSimeple;
-            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells["SerialNo"].Value) == serialNo);
-            grid.FirstDisplayedScrollingRowIndex = row.Index;
-            System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(0, row.Index, false);
+            DataGridViewRow row = Row(form, serialNo);
+            row.DataGridView.FirstDisplayedScrollingRowIndex = row.Index;
+            System.Drawing.Rectangle cell = row.DataGridView.GetCellDisplayRectangle(0, row.Index, false);
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
             foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
-                typeof(DataGridView).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { e });
-            Application.DoEvents();
+                Raise(row.DataGridView, name, e);
         }
 
         /// <summary>
@@ -121,11 +119,23 @@ namespace CheckTrans.Tests
         /// </summary>
         public static void ClickRow(Form form, string serialNo, bool twice = false)
         {
-            DataGridView grid = Find<PubControl.UcShow>(form, "ucShow1").dgvSimeple;
-            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells["SerialNo"].Value) == serialNo);
-            grid.CurrentCell = row.Cells["SerialNo"];
-            typeof(DataGridView).GetMethod(twice ? "OnCellDoubleClick" : "OnCellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(row.Cells["SerialNo"].ColumnIndex, row.Index) });
+            DataGridViewRow row = Row(form, serialNo);
+            row.DataGridView.CurrentCell = row.Cells["SerialNo"];
+            Raise(row.DataGridView, twice ? "OnCellDoubleClick" : "OnCellClick", new DataGridViewCellEventArgs(row.Cells["SerialNo"].ColumnIndex, row.Index));
+        }
+
+        private static DataGridViewRow Row(Form form, string serialNo)
+        {
+            return Find<PubControl.UcShow>(form, "ucShow1").dgvSimeple.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells["SerialNo"].Value) == serialNo);
+        }
+
+        /// <summary>
+        /// 表格收到事件，如同来自窗口系统
+        /// </summary>
+        private static void Raise(DataGridView grid, string method, EventArgs e)
+        {
+            typeof(DataGridView).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { e.GetType() }, null)
+                .Invoke(grid, new object[] { e });
             Application.DoEvents();
         }
 
