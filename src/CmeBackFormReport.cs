@@ -242,7 +242,7 @@ namespace CheckTrans
                         if (OperXmlObj.getXmlNodeText("/ap/RespCode") == "0002")
                             return;
                         //打印回单
-                        PrintBackReport(eachTrans.TransName, respDate, jrnNo);
+                        PrintBackReport(eachTrans.TransName, accDate, jrnNo);
                     }
                     else
                     {

@@ -322,7 +322,7 @@ namespace FrontServer
                         a.Info = "复核成功";
                     }
                     a.Add("CheckStatus", r["Status"]);
-                    a.Channel.Add(new KeyValuePair<string, string>("AccDate", DateTime.Now.ToString("yyyyMMdd")));
+                    a.Channel.Add(new KeyValuePair<string, string>("AccDate", r["AccDate"] != "" ? r["AccDate"] : DateTime.Now.ToString("yyyyMMdd")));
                     a.Channel.Add(new KeyValuePair<string, string>("JrnNo", DateTime.Now.ToString("yyyyMMdd") + (++journal).ToString("D6")));
                     break;
                 }

@@ -47,9 +47,10 @@ namespace CheckTrans.Tests
         {
             Run("1001", true, d =>
             {
-                Approve(d, 0, new[] { "C300000001", "C300000005" });
+                Approve(d, 0, new[] { "C300000001", "C300000005", "C300000015" });
                 List<Dictionary<string, string>> receipts = Receipts();
-                Assert.Equal(new[] { "rtBackReportZZGJ.rdlc", "认购申请.rdlc" }, receipts.Select(r => r["报表"]));
+                Assert.Equal(new[] { "rtBackReportZZGJ.rdlc", "认购申请.rdlc", "rtBackReport.rdlc" }, receipts.Select(r => r["报表"]));
+                Assert.Equal(System.DateTime.Today.AddDays(-1).ToString("yyyyMMdd"), receipts[2]["BackReport_AccDate"]);
                 Assert.Equal("上划", receipts[0]["BackReport_Flag"]);
                 Assert.NotEqual("", receipts[0]["BackReport_JrnNo"]);
                 Assert.Equal("AF0002", receipts[1]["ProCode"]);
