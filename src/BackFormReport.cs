@@ -162,32 +162,32 @@ namespace CheckTrans
                 }
                 else if (transcode == "CFRT42")
                 {
-                    PrintCDRT42();
+                    PrintCFRT42();
                     return;
                 }
                 else if (transcode == "CFRT43")
                 {
-                    PrintCDRT43();
+                    PrintCFRT43();
                     return;
                 }
                 else if (transcode == "CFRT44" || transcode == "CFRT82")
                 {
-                    PrintCDRT44();
+                    PrintCFRT44();
                     return;
                 }
                 else if (transcode == "CFRT45")
                 {
-                    PrintCDRT45();
+                    PrintCFRT45();
                     return;
                 }
                 else if (transcode == "CFRT46")
                 {
-                    PrintCDRT46();
+                    PrintCFRT46();
                     return;
                 }
                 else if (transcode == "CFRT47")
                 {
-                    PrintCDRT47();
+                    PrintCFRT47();
                     return;
                 }
                 else if (transcode == "CFRT85")
@@ -355,7 +355,7 @@ namespace CheckTrans
         }
 
         //认购申请
-        private void PrintCDRT42()
+        private void PrintCFRT42()
         {
             IReportBuilder report = ICCPubForm.ReportFactory.CreateReportBuilder();
             report.AddParameter("AccName", _QryDataObj.GetFieldByNames("DbAccName", index));
@@ -403,7 +403,7 @@ namespace CheckTrans
         }
 
         //认购撤销
-        private void PrintCDRT43()
+        private void PrintCFRT43()
         {
             IReportBuilder report = ICCPubForm.ReportFactory.CreateReportBuilder();
             report.AddParameter("AccName", _QryDataObj.GetFieldByNames("DbAccName", index));
@@ -429,7 +429,7 @@ namespace CheckTrans
         }
 
         //申购申请
-        private void PrintCDRT46()
+        private void PrintCFRT46()
         {
             IReportBuilder report = ICCPubForm.ReportFactory.CreateReportBuilder();
             report.AddParameter("AccName", _QryDataObj.GetFieldByNames("DbAccName", index));
@@ -453,7 +453,7 @@ namespace CheckTrans
         }
 
         //申购撤销
-        private void PrintCDRT47()
+        private void PrintCFRT47()
         {
             IReportBuilder report = ICCPubForm.ReportFactory.CreateReportBuilder();
             report.AddParameter("AccName", _QryDataObj.GetFieldByNames("DbAccName", index));
@@ -477,7 +477,7 @@ namespace CheckTrans
         }
 
         //赎回申请
-        private void PrintCDRT44()
+        private void PrintCFRT44()
         {
             IReportBuilder report = ICCPubForm.ReportFactory.CreateReportBuilder();
             report.AddParameter("AccName", _QryDataObj.GetFieldByNames("DbAccName", index));
@@ -505,7 +505,7 @@ namespace CheckTrans
 
 
         //赎回撤销
-        private void PrintCDRT45()
+        private void PrintCFRT45()
         {
             IReportBuilder report = ICCPubForm.ReportFactory.CreateReportBuilder();
             report.AddParameter("AccName", _QryDataObj.GetFieldByNames("DbAccName", index));
