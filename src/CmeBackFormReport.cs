@@ -286,12 +286,12 @@ namespace CheckTrans
 
             // If the receiving province is blank, only the account number is shown. For example,
             // CrProv "" with CrAccNo "6222" gives "6222", while CrProv "11" gives "11-6222".
-            string strTempRreciveAccNo = ox.getXmlNodeText("/ap/Cmp/CrProv");
+            string strTempReciveProv = ox.getXmlNodeText("/ap/Cmp/CrProv");
             string strTempReciveAccNo;
-            if (strTempRreciveAccNo.Trim() == "")
+            if (strTempReciveProv.Trim() == "")
                 strTempReciveAccNo = ox.getXmlNodeText("/ap/Cmp/CrAccNo");
             else
-                strTempReciveAccNo = strTempRreciveAccNo + "-" + ox.getXmlNodeText("/ap/Cmp/CrAccNo");
+                strTempReciveAccNo = strTempReciveProv + "-" + ox.getXmlNodeText("/ap/Cmp/CrAccNo");
 
             reportObject.AddParameter("BackReport_ReciveAccNo", strTempReciveAccNo);
 
@@ -367,11 +367,11 @@ namespace CheckTrans
             reportObject.AddParameter("BackReport_ReciveFullName",  _QryDataObj.GetFieldByNames("OppName", m_RowNum));
 
           
-            string strTempRreciveAccNo = 
+            string strTempReciveAccNo = 
                 _QryDataObj.GetFieldByNames("OppProv", m_RowNum) + "-" 
             +  _QryDataObj.GetFieldByNames("OppAccNo", m_RowNum);
 
-            reportObject.AddParameter("BackReport_ReciveAccNo", strTempRreciveAccNo);
+            reportObject.AddParameter("BackReport_ReciveAccNo", strTempReciveAccNo);
 
             reportObject.AddParameter("BackReport_ReciveBank",  _QryDataObj.GetFieldByNames("CrBankName", m_RowNum));
 
@@ -461,11 +461,11 @@ namespace CheckTrans
             reportObject.AddParameter("BackReport_ReciveFullName", _QryDataObj.GetFieldByNames("OppName", m_RowNum));
 
 
-            string strTempRreciveAccNo =
+            string strTempReciveAccNo =
                 _QryDataObj.GetFieldByNames("OppProv", m_RowNum) + "-"
             + _QryDataObj.GetFieldByNames("OppAccNo", m_RowNum);
 
-            reportObject.AddParameter("BackReport_ReciveAccNo", strTempRreciveAccNo);
+            reportObject.AddParameter("BackReport_ReciveAccNo", strTempReciveAccNo);
 
             reportObject.AddParameter("BackReport_ReciveBank", _QryDataObj.GetFieldByNames("CrBankName", m_RowNum));
 
@@ -733,11 +733,11 @@ namespace CheckTrans
             reportObject.AddParameter("BackReport_GivenBank", _QryDataObj.GetFieldByNames("", m_RowNum));
             reportObject.AddParameter("BackReport_GivenAcct", _QryDataObj.GetFieldByNames("LogAccNo", m_RowNum));
 
-            string strTempRreciveAccNo =
+            string strTempReciveAccNo =
                 _QryDataObj.GetFieldByNames("OppProv", m_RowNum) + "-"
             + _QryDataObj.GetFieldByNames("OppAccNo", m_RowNum);
 
-            reportObject.AddParameter("BackReport_ReciveAccNo", strTempRreciveAccNo);
+            reportObject.AddParameter("BackReport_ReciveAccNo", strTempReciveAccNo);
 
             reportObject.AddParameter("BackReport_ReciveAccNo", _QryDataObj.GetFieldByNames("OppAccNo", m_RowNum));
 
