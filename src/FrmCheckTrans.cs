@@ -248,7 +248,7 @@ namespace CheckTrans
             this.ucShow1.ClearRows();
             //查询待覆核业务
             AbcCmp.Transactions.ListTransactionExecuter listExc = AbcCmp.Transactions.ListTransactionExecuter.ExecuteSimpleList(CmeQryTransCode);
-            if (listExc.Suceed)
+            if (listExc.Succeed)
             {
                 this.CsDataImportObj = listExc.Data;
                 // _QryDataObj points to the same data object, so the filtering below also changes
@@ -280,7 +280,7 @@ namespace CheckTrans
                 #endregion
                 this.ucShow1.BindDatatoGrid(this.CsDataImportObj.dtIccData, CmeQryTransCode);
             }
-            return listExc.Suceed;
+            return listExc.Succeed;
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace AbcCmp.Transactions
     /// </summary>
     public class ListTransactionExecuter
     {
-        public bool Suceed { get; private set; }
+        public bool Succeed { get; private set; }
 
         public csDataImport Data { get; private set; }
 
@@ -34,7 +34,7 @@ namespace AbcCmp.Transactions
         {
             TransStrategyClass trans = new Core.TransactionExecuter(transCode).Transaction;
             ListTransactionExecuter executer = new ListTransactionExecuter();
-            executer.Suceed = trans.Submit();
+            executer.Succeed = trans.Submit();
             executer.Data = trans.CsDataImportObj;
             return executer;
         }
